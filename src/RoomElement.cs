@@ -1,0 +1,14 @@
+namespace Rentetor.MetalSlug.LevelBuilding
+{
+	using Rentetor.Tools;
+	using Rentetor.MetalSlug.Tools.TilesPainting.Utils;
+	using UnityEngine;
+
+	/// <summary>
+	/// Empty component with no fields or methods.
+	/// </summary>
+	public class RoomElement : MonoBehaviour
+	{
+
+	}
+}

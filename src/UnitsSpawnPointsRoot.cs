@@ -1,0 +1,10 @@
+using UnityEngine;
+
+namespace Rentetor.MetalSlug.LevelBuilding
+{
+    [AddComponentMenu("MetalSlug/LevelBuilding/UnitsSpawnPointsRoot")]
+    public class UnitsSpawnPointsRoot : MonoBehaviour
+    {
+
+    }
+}
