@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using DanielTools;
 using UnityEngine;
 
 namespace Rentetor.MetalSlug.LevelBuilding

@@ -1,7 +1,6 @@
 using System;
 using Rentetor.MetalSlug.Characters;
 using Rentetor.Tools;
-using UnityEditor;
 using UnityEngine;
 using UnityEngine.AddressableAssets;
 using UnityEngine.ResourceManagement.AsyncOperations;

@@ -1,16 +1,10 @@
 using Rentetor.Extensions;
-using Rentetor.MetalSlug.Combat;
-using Rentetor.MetalSlug.Gameplay;
-using Rentetor.MetalSlug.Missions;
-using Rentetor.MetalSlug.Navigation;
 using Rentetor.MetalSlug.Difficulty;
 using System;
 using Rentetor.MetalSlug.Pathfinding;
 using Rentetor.Tools;
 using Rentetor.Tools.Tilemaps;
-using Sirenix.OdinInspector;
 using Sirenix.Utilities;
-using Rentetor.Tools.LevelBuilder;
 using UnityEngine;
 using UnityEngine.Tilemaps;
 using System.Collections;
@@ -26,7 +20,7 @@ namespace Rentetor.MetalSlug.LevelBuilding
         [SerializeField] private Transform _spawnPointsRoot = null;
         [SerializeField] private Transform _reinforcementsRoot = null;
         [SerializeField] private RoomReveal _roomReveal = null;
-        [SerializeField, Header("Gameplay config")] private ERoomOjective _objective = ERoomOjective.Normal;
+        [SerializeField, Header("Gameplay config")] private ERoomOjective _objective = ERoomOjective.None;
         [SerializeField] private BiomeSheet _biome = null;
         [SerializeField] private List<EnemySheet> _enemies;
         [SerializeField] private List<ExitZoneTimer> _timedExitZones = null;

@@ -1,7 +1,6 @@
 namespace Rentetor.MetalSlug.LevelBuilding
 {
 	using Rentetor.Tools;
-	using Rentetor.MetalSlug.Tools.TilesPainting.Utils;
 	using UnityEngine;
 
 	/// <summary>

@@ -11,9 +11,7 @@ namespace Rentetor.MetalSlug.LevelBuilding
 	using UnityEngine.Tilemaps;
 	using Rentetor.Helpers.Coroutines;
 	using LC = Helpers.Coroutines.CoroutineHelper;
-	using static Rentetor.Tools.BoundsIntExtensions;
 	using System.Linq;
-	using Rentetor.MetalSlug.Characters.State;
 
 	[AddComponentMenu("MetalSlug/LevelBuilding/RoomReveal")]
 	public class RoomReveal : MonoBehaviour

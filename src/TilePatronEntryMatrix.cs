@@ -2,7 +2,6 @@ using System;
 using Rentetor.MetalSlug.Weapons;
 using Rentetor.Tools;
 using Rentetor.Tools.Serialization;
-using UnityEditor;
 using UnityEngine;
 
 namespace Rentetor.MetalSlug.LevelBuilding
