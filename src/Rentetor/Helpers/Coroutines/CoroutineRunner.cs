@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Rentetor.Helpers.Coroutines
+{
+	/// <summary>
+	/// Empty behaviour owning the coroutines started through CoroutineHelper.
+	/// </summary>
+	internal class CoroutineRunner : MonoBehaviour
+	{
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Rentetor.MetalSlug.Characteristics
+{
+	[CreateAssetMenu(fileName = "Characteristic", menuName = "MetalSlug/Characteristics/Characteristic")]
+	public class Characteristic : RentetorScriptableObject
+	{
+	}
+}

@@ -1,0 +1,9 @@
+namespace Rentetor.MetalSlug.Weapons
+{
+	public enum EPatronEntry
+	{
+		Empty,
+		Covered,
+		Pivot
+	}
+}

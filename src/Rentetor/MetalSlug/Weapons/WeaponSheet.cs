@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Rentetor.MetalSlug.Weapons
+{
+	[CreateAssetMenu(fileName = "WeaponSheet", menuName = "MetalSlug/Weapons/WeaponSheet")]
+	public class WeaponSheet : RentetorScriptableObject
+	{
+	}
+}

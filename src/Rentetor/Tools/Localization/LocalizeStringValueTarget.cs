@@ -1,0 +1,9 @@
+namespace Rentetor.Tools.Localization
+{
+	/// <summary>
+	/// Component receiving the localized string to display.
+	/// </summary>
+	public class LocalizeStringValueTarget : Rentetor.Tools.ValueTarget.ValueTarget<LocalizedStringHandler>
+	{
+	}
+}

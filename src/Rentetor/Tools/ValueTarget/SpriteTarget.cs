@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Rentetor.Tools.ValueTarget
+{
+	/// <summary>
+	/// Component receiving a sprite to display.
+	/// </summary>
+	public class SpriteTarget : ValueTarget<Sprite>
+	{
+	}
+}
