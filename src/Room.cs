@@ -294,7 +294,7 @@ namespace Rentetor.MetalSlug.LevelBuilding
                 }
                 if (tilemap.Tilemap.GetTile(position) != null)
                 {
-                    elevationsAtPosition.Add(new ElevInfo(0, false, 0));
+                    elevationsAtPosition.AddNotNullNoDuplicate(new ElevInfo(0, false, 0));
                     return;
                 }
             }
