@@ -74,7 +74,6 @@ namespace UnityEngine.AddressableAssets
 		public AssetReference() { }
 		public AssetReference(string guid) { _assetGuid = guid; }
 
-		public string AssetGUID => _assetGuid;
 		public virtual object RuntimeKey => _assetGuid;
 		public virtual bool RuntimeKeyIsValid() => !string.IsNullOrEmpty(_assetGuid);
 		public override string ToString() => "[" + _assetGuid + "]";
