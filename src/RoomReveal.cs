@@ -269,8 +269,9 @@ namespace Rentetor.MetalSlug.LevelBuilding
 			{
 				foreach (GameObject gameObject in group.gameObjects)
 				{
-					// Every object must have been through Prepare, or the dictionary lookup
-					// throws; null entries are not skipped here.
+					// Characters could be despawned
+					if (gameObject == null)
+						continue;
 					Vector3 targetPos = gameObject.transform.position.SetY(InitialPos[gameObject]);
 					LC.StartAndAddRoutine(gameObject.transform.LerpPosition(_revealDuration, targetPos, _revealCurve), downs);
 				}

@@ -468,6 +468,19 @@ namespace Rentetor.MetalSlug.LevelBuilding.Tests
 			Equal(new[] { "jeep", "pow", "tank", "unit" }, Puffs(fx));
 		}
 
+		[Fact]
+		public void RevealCharactersSkipsADespawnedCharacter()
+		{
+			using var r = new R();
+			Transform eri = r.Child("Eri"), fio = r.Child("Fio");
+			r.room.RoomReveal.AddCharacter(eri.gameObject);
+			r.room.RoomReveal.AddCharacter(fio.gameObject);
+			UnityEngine.Object.Destroy(eri.gameObject);
+			// Ends, with Fio lowered back to its own position.
+			R.Run(r.room.RoomReveal.RevealCharacters(), out int[] lifted, fio);
+			True(lifted[0] > 0);
+		}
+
 		static void Listen(Action onReveal, Action onUnits, Action onDrop, bool on)
 		{
 			Reveals.ListenReveal(onReveal, on);
