@@ -54,9 +54,9 @@ namespace Rentetor.MetalSlug.LevelBuilding
 				return null;
 			}
 
-			// Needs LoadTable to have finished with success; otherwise the table is still null.
-			var set = AnimsTable.GetAnim(_id);
-			return set.OrientedAnims.SafeGet(0);
+			// Null until LoadTable has finished with success.
+			var set = AnimsTable?.GetAnim(_id);
+			return set?.OrientedAnims.SafeGet(0);
 		}
 
 		public IEnumerator LoadTable()
@@ -74,8 +74,8 @@ namespace Rentetor.MetalSlug.LevelBuilding
 
 		public void ReleaseTable()
 		{
-			// Release only after a successful load, so a failed or missing load is never released.
-			if (_animsTable != null)
+			// A failed load is released too; a missing or released one is not.
+			if (_tableLoadOperation.IsValid())
 			{
 				Addressables.Release(_tableLoadOperation);
 				_animsTable = null;

@@ -121,7 +121,7 @@ namespace Rentetor.MetalSlug.LevelBuilding
 		public int GetRelativeElevation(bool alt, Vector3Int pivot, Vector3Int node)
 		{
 			var heightmap = alt ? _alternativeHeightmap : _heightmap;
-			if (GetRelativeElevation(heightmap, pivot, node, out int elevation) == false)
+			if (GetRelativeElevation(heightmap, GetPatron(alt), pivot, node, out int elevation) == false)
 			{
 				Debug.LogError( $"{name} found no elevation for {node}");
 				return 0;
@@ -145,7 +145,7 @@ namespace Rentetor.MetalSlug.LevelBuilding
 			return _displayName;
 		}
 
-		private bool GetRelativeElevation(MsTileHeightMap heightmap, Vector3Int pivot, Vector3Int node, out int elevation)
+		private bool GetRelativeElevation(MsTileHeightMap heightmap, AoEPatron patron, Vector3Int pivot, Vector3Int node, out int elevation)
 		{
 			if (heightmap.IsNull())
 			{
@@ -153,13 +153,13 @@ namespace Rentetor.MetalSlug.LevelBuilding
 				return true;
 			}
 
-			var pivotCoords = _patron.GetPivotCoordinates();
-			pivotCoords.y = _patron.Size.y - pivotCoords.y - 1; //Invert y
+			var pivotCoords = patron.GetPivotCoordinates();
+			pivotCoords.y = patron.Size.y - pivotCoords.y - 1; //Invert y
 			
 			var offset = new Vector2Int(pivotCoords.x - pivot.x, pivotCoords.y - pivot.y);
 			var x = node.x + offset.x;
 			var y = node.y + offset.y;
-			y = _patron.Size.y - y - 1; //Invert y
+			y = patron.Size.y - y - 1; //Invert y
 
 			var coords = new Vector2Int(x, y);
 			if (coords.x < 0 || coords.y < 0)

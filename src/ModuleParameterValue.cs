@@ -126,7 +126,7 @@ namespace Rentetor.MetalSlug.LevelBuilding
 
         public void LoadAnimation()
         {
-            _animHandle.LoadTable().WaitForCompletion();
+            _animHandle?.LoadTable().WaitForCompletion();
 
             if (_animHandle != null && _animHandle.HasSprites)
             {
@@ -144,7 +144,7 @@ namespace Rentetor.MetalSlug.LevelBuilding
 
         public void ReleaseAnimation()
         {
-            _animHandle.ReleaseTable();
+            _animHandle?.ReleaseTable();
 
             foreach (var op in _animationLoadOperations)
             {

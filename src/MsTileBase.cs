@@ -56,11 +56,11 @@ namespace Rentetor.MetalSlug.LevelBuilding
 
         public virtual void LoadAddressables()
         {
-            _animHandle.LoadTable();
+            _animHandle?.LoadTable();
         }
         public virtual void ReleaseAddressables()
         {
-            _animHandle.ReleaseTable();
+            _animHandle?.ReleaseTable();
         }
 
         /// <summary>

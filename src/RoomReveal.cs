@@ -227,6 +227,8 @@ namespace Rentetor.MetalSlug.LevelBuilding
 		private void FillGroups(List<Group> allGroups, bool dropTilemaps)
 		{
 			Group leftovers = GetLeftovers();
+			// The serialized groups are shared between reveals, so an earlier drop's flag is cleared.
+			allGroups.ForEach(g => g.fxs &= ~EGroupFX.Tilemap);
 			if (dropTilemaps)
 			{
 				allGroups.Add(leftovers);

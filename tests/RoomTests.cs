@@ -284,6 +284,9 @@ namespace Rentetor.MetalSlug.LevelBuilding.Tests
 				r.room.PickAndSetUpSpawnProfile(new RoomSeedsConfig { seed = seed, completionCount = completion, difficultyTable = table });
 				Equal(expected, r.room.PickedRoomProfileConfig.name);
 			}
+			// With no config for the completion count, the picked profile weighs the default.
+			settings.profileConfigs[0].regionCount = 1;
+			Equal(100, table.GetWeight(r.room.PickedRoomProfileConfig));
 		}
 
 		// Spawns Bazooka (weight 0), Rifleman (1), Cover (19), Highground (99, already taken).

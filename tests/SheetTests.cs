@@ -285,6 +285,11 @@ namespace Rentetor.MetalSlug.LevelBuilding.Tests
 			var claw = With<BossModuleSheet>("claw", ("_destructible", true), ("_hp", 30), ("_alternativeTargettablePatron", alt));
 			BossSheet boss = Boss(out AoEPatron patron, ("_alternativePatron", alt), ("_stats", With<Stats>("stats", ("_values", Stat(hp, 10)))), ("_modules", new[] { claw }));
 			Assert.Equal((3, 5, 4, 2), (Elevation(boss, false, 10, 20), Elevation(boss, false, 11, 20), Elevation(boss, false, 10, 19), Elevation(boss, true, 11, 20)));
+			// The alternative heightmap is read through the alternative 1x3 patron pivoted at (0, 0).
+			var column = new EPatronEntry[1, 3];
+			column[0, 0] = EPatronEntry.Pivot;
+			BossSheet tall = Boss(out _, ("_alternativePatron", With<AoEPatron>("column", ("_patron", new SerializedMatrix<EPatronEntry>(column)))), ("_alternativeHeightmap", HeightMap(new[,] { { 7, 8, 9 } })));
+			Assert.Equal(8, Elevation(tall, true, 10, 19));
 			Assert.Equal(15, boss.GetValue(hp, Set(new Modifiers(), ("_values", Stat(hp, 5)))));
 			Assert.Equal((patron, alt), (boss.GetPatron(false), boss.GetPatron(true)));
 			boss.Modules.Clear();

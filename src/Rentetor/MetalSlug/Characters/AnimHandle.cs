@@ -51,11 +51,11 @@ namespace Rentetor.MetalSlug.Characters
 		}
 
 		/// <summary>
-		/// Releases only a successful load, so a failed or missing load is never released.
+		/// Releases a failed load too; a missing or released one is not.
 		/// </summary>
 		public void ReleaseTable()
 		{
-			if (IsLoaded)
+			if (_tableLoadOperation.IsValid())
 			{
 				Addressables.Release(_tableLoadOperation);
 			}

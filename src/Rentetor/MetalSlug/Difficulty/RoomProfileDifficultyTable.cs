@@ -96,11 +96,15 @@ namespace Rentetor.MetalSlug.Difficulty
 					profileConfig = config;
 				}
 			}
+			// Without a config for the current completion count every profile weighs the default.
+			if (profileConfig == null)
+			{
+				return _default;
+			}
 			// Profiles are matched by reference against the three serialized difficulties; any
 			// other profile gets the default weight.
 			if (profile == _easy)
 			{
-				// profileConfig stays null when no config matches the completion count.
 				return profileConfig.easy;
 			}
 			if (profile == _medium)
