@@ -135,11 +135,11 @@ namespace Rentetor.MetalSlug.LevelBuilding
 			if (_anim.IsValid)
 			{
 				// Shows the first sprite of the first orientation without playing anything.
-				var anim = _anim?.GetAnim()?.Sprites.SafeGet(0);
+				var sprite = _anim?.GetAnim()?.Sprites.SafeGet(0);
 
-				if (anim != null)
+				if (sprite != null)
 				{
-					_player.Renderer.sprite = anim;
+					_player.Renderer.sprite = sprite;
 				}
 			}
 		}

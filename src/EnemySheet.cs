@@ -228,10 +228,10 @@ namespace Rentetor.MetalSlug.LevelBuilding
 
 		public void PickSpawnPoint(List<EnemySpawn> spawns)
 		{
-			var old = _spawnPreferences.PickSpawnPoint(spawns);
-			if(old != null)
+			var spawn = _spawnPreferences.PickSpawnPoint(spawns);
+			if(spawn != null)
 			{
-				old.enemySheet = this;
+				spawn.enemySheet = this;
 			}
 		}
 

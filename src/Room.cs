@@ -455,9 +455,9 @@ namespace Rentetor.MetalSlug.LevelBuilding
             PoolableList<EnemySpawn> pool = PoolableList<EnemySpawn>.Pool(out spawnPoints);
 
             // Fill all spawn points
-            using (PickedProfile.PoolComponentsInChildren(false, out List<EnemySpawnPoint> spawnPoint))
+            using (PickedProfile.PoolComponentsInChildren(false, out List<EnemySpawnPoint> enemySpawnPoints))
             {
-                foreach (EnemySpawnPoint enemySpawnPoint in spawnPoint)
+                foreach (EnemySpawnPoint enemySpawnPoint in enemySpawnPoints)
                 {
                     EnemySpawn enemySpawn = enemySpawnPoint.PoolConvert();
                     spawnPoints.Add(enemySpawn);
@@ -526,15 +526,15 @@ namespace Rentetor.MetalSlug.LevelBuilding
 
         public BossSpawn GetBossSpawnPoint()
         {
-            BossSpawnPoint spawnPoints = _spawnPointsRoot.GetComponentInChildren<BossSpawnPoint>();
+            BossSpawnPoint spawnPoint = _spawnPointsRoot.GetComponentInChildren<BossSpawnPoint>();
             // Returns the default BossSpawn when there is no boss point, so callers must check the
             // result rather than null.
-            if (spawnPoints is null)
+            if (spawnPoint is null)
             {
                 return default; // No boss alive
             }
 
-            return spawnPoints.Convert();
+            return spawnPoint.Convert();
         }
         public void FillBossSpawnPoints(List<BossSpawn> spawns)
         {

@@ -17,8 +17,8 @@ namespace Rentetor.MetalSlug.LevelBuilding
 				foreach (EnemySheet enemy in enemies)
 					for (int r = 1; r <= 3; r++)
 					{
-						CharacterSheet playerCharacter = enemy.GetSheet(r);
-						animIds.AddNotNullNoDuplicate(playerCharacter?.Prefix);
+						CharacterSheet characterSheet = enemy.GetSheet(r);
+						animIds.AddNotNullNoDuplicate(characterSheet?.Prefix);
 					}
 			using (room.GetAllVehicleAnimPrefixes(out List<string> vehicles))
 				animIds.AddRangeNotNullNoDuplicate(vehicles);
@@ -43,8 +43,8 @@ namespace Rentetor.MetalSlug.LevelBuilding
 		{
 			foreach (RoomTilemap tilemap in room.AllTilemaps)
 				if (!tilemap.ExcludeFromGameplay)
-					foreach (var pair in tilemap.Tilemap.EnumerateTiles<MsTile>())
-						if (pair.HasProp(prop))
+					foreach (var tile in tilemap.Tilemap.EnumerateTiles<MsTile>())
+						if (tile.HasProp(prop))
 							return true;
 			return false;
 		}

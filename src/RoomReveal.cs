@@ -322,8 +322,8 @@ namespace Rentetor.MetalSlug.LevelBuilding
 		{
 			if (group.fxs.HasFlag(EGroupFX.Tilemap))
 				_onTilemapDrop?.Invoke();
-			using PoolableList<FxConfig> fxs = GetFXs(group, direction, out var l);
-			yield return FxPlayer.PlayParallel(l);
+			using PoolableList<FxConfig> pool = GetFXs(group, direction, out var fxs);
+			yield return FxPlayer.PlayParallel(fxs);
 		}
 
 		private PoolableList<FxConfig> GetFXs(Group group, EDirection direction, out List<FxConfig> fxs)

@@ -79,7 +79,7 @@ namespace Rentetor.MetalSlug.LevelBuilding
         /// The tilemap event is static and fires for every tilemap, so only edits to the assigned
         /// one are reported.
         /// </summary>
-        void Tilemap_tilemapTileChanged(Tilemap tilemap, Tilemap.SyncTile[] a)
+        void Tilemap_tilemapTileChanged(Tilemap tilemap, Tilemap.SyncTile[] syncTiles)
         {
             if (tilemap == _tilemap) CallOnChange();
         }

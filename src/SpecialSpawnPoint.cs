@@ -61,9 +61,9 @@ namespace Rentetor.MetalSlug.LevelBuilding
         public PoolableDictionary<int, bool> PoolNextIds(List<int> ids, out Dictionary<int, bool> nextIds)
         {
             var output = PoolableDictionary<int, bool>.Pool(out nextIds);
-            foreach (var index in ids)
+            foreach (var id in ids)
             {
-                nextIds[index] = _nextIds.Contains(index);
+                nextIds[id] = _nextIds.Contains(id);
             }
             return output;
         }
