@@ -116,9 +116,8 @@ namespace Rentetor.MetalSlug.LevelBuilding
                     TileBase tileAtIndex = _tilesInTilemap[i];
 
                     // If the tile is a MSTileBase and a corresponding tile hadn't been registered yet.
-                    if (tileAtIndex is MsTileBase)
+                    if (tileAtIndex is MsTileBase msTileAtIndex)
                     {
-                        MsTileBase msTileAtIndex = tileAtIndex as MsTileBase;
                         // HashSet.Add returns false for a tile already seen on another tilemap, so
                         // shared tiles are not loaded twice.
                         if (_msTilesInTilemap.Add(msTileAtIndex))
