@@ -60,7 +60,7 @@ namespace Rentetor.MetalSlug.LevelBuilding
 		/// </summary>
 		private Group CharactersGroup => _charactersGroup ??= new()
 		{
-			name = "Units",
+			name = UNITSGROUP,
 			gameObjects = new (10),
 			fxs = EGroupFX.Character
 		};
