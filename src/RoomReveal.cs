@@ -474,10 +474,9 @@ namespace Rentetor.MetalSlug.LevelBuilding
 			// Units and vehicles get one small dust puff at their pivot, not flipped.
 			if (group.fxs.HasFlag(EGroupFX.Character) || group.fxs.HasFlag(EGroupFX.Vehicle))
 			{
-				var animName = CHARACTERFX;
 				fxs.Add(new()
 				{
-					animName = animName,
+					animName = CHARACTERFX,
 					worldPos = gameObject.transform.position,
 					instanceName = gameObject.name,
 					flip = false
@@ -509,8 +508,7 @@ namespace Rentetor.MetalSlug.LevelBuilding
 			{
 				// propDustSmallA is centered
 				Vector3 pos = tilemap.GetCellCenterWorld(current);
-				var animName = ONETILEPROP;
-				fxs.Add(GetFx(animName, pos, tile.name, false, layer, order));
+				fxs.Add(GetFx(ONETILEPROP, pos, tile.name, false, layer, order));
 			}
 			else
 			{
